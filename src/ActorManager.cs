@@ -142,14 +142,13 @@ public class ActorManager : YcBehaviour, ISavable
 
             //这里随机可能与动物重复，不过无所谓
 
+            // The column is drawn once, so the first solid block hit is the top of that column.
+            int i = UnityEngine.Random.Range(0, Voxel.Config.ChunkX);
+            int k = UnityEngine.Random.Range(0, Voxel.Config.ChunkZ);
             Vector2i v = chunk.Position;
             //扫描墙中是否有方块，要由顶向下扫描
             for (int j = Voxel.Config.ChunkY - 1; j >= 0; j--)
             {
-                // The column changes at every height step, so the first solid block hit is not
-                // necessarily the top of any one column.
-                int i = UnityEngine.Random.Range(0, Voxel.Config.ChunkX);
-                int k = UnityEngine.Random.Range(0, Voxel.Config.ChunkZ);
                 if (chunk.GetBlock(i, j, k) != 0)
                 {
                     string objName = Animals[index].name;
@@ -159,9 +158,7 @@ public class ActorManager : YcBehaviour, ISavable
                     if (c == null)
                         return;
                     c.transform.parent = transform;
-                    // Only the chunk origin and the found height are used, so the animal lands at
-                    // the chunk corner rather than at the scanned column.
-                    c.transform.position = new Vector3(v.x, j + 0.8f, v.y).ToBlockCenter();
+                    c.transform.position = new Vector3(v.x + i, j + 0.8f, v.y + k).ToBlockCenter();
                     return;
                 }
             }
@@ -205,10 +202,10 @@ public class ActorManager : YcBehaviour, ISavable
                         if (c == null)
                             return;
                         c.transform.parent = transform;
-                        c.transform.position = new Vector3(v.x, j + 0.8f, v.y).ToBlockCenter();
-                        // This overwrites the slot's world position with chunk-local coordinates.
-                        // Later distance checks in LoadNpcs compare against that local value.
-                        npcPos[index] = new Vector2(i, k);
+                        c.transform.position = new Vector3(v.x + i, j + 0.8f, v.y + k).ToBlockCenter();
+                        // The slot keeps the world position of the scanned column, which LoadNpcs
+                        // compares with.
+                        npcPos[index] = new Vector2(v.x + i, v.y + k);
                         npcs[index] = c;
                         return;
                     }
@@ -289,14 +286,12 @@ public class ActorManager : YcBehaviour, ISavable
                         });
                         TempActors.Add(null);
                     }
-                    // The early return skips the marking below, so a chunk that did get an animal
-                    // is not added to _createdChunks and can roll again.
-                    return;
+                    // Leaves the scan for the marking below, so this chunk does not roll again.
+                    break;
                 }
             }
         }
-        // Chunks that lose the roll or have no solid block hit are marked here, so they are never
-        // retried.
+        // Every chunk tried is marked here, so it is never retried.
         _createdChunks.Add(chunk.Position);
     }
 

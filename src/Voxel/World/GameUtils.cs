@@ -27,7 +27,7 @@ namespace Voxel.World
         /// http://unity3d.com/learn/tutorials/projects/procedural-map/introduction?playlist=21861
         /// </summary>
         /// <param name="position">a world position</param>
-        public static Vector3i ToWorldPosition(Vector3 position)
+        public static Vector3i ToWorldPosition(this Vector3 position)
         {
             // Floor maps a point to the block that contains it, also below zero: -0.3 gives -1 and
             // 1.9 gives 1.
@@ -48,7 +48,7 @@ namespace Voxel.World
         }
 
         
-        public static Vector2i ToChunkPos(Vector3i pos)
+        public static Vector2i ToChunkPos(this Vector3i pos)
         {
             // C# % keeps the sign of the dividend, so adding the size and taking % again gives a
             // remainder in [0, size). With size 16, x = -1 gives -16 and x = 17 gives 16.
@@ -77,7 +77,7 @@ namespace Voxel.World
         /// <summary>
         /// Same as above, but accept a Unity's Vector3
         /// </summary>
-        public static Vector3 ToBlockCenter(Vector3 position)
+        public static Vector3 ToBlockCenter(this Vector3 position)
         {
             // Flooring first means any point inside a block gives that block's center: 2.9 gives
             // 2.5.

@@ -1,0 +1,9 @@
+namespace Voxel.World.Manager
+{
+    /// <summary>
+    /// Marks the world's managers.
+    /// </summary>
+    public interface IManager
+    {
+    }
+}
