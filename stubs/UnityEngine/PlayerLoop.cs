@@ -33,9 +33,8 @@ namespace UnityEngine
                 Call(component, "Update");
             foreach (var pair in Coroutines.ToList())
             {
-                if (!Objects.Contains(pair.Key.gameObject))
-                    Coroutines.Remove(pair);
-                else if (pair.Key.gameObject.activeSelf && !pair.Value.MoveNext())
+                GameObject owner = pair.Key.gameObject;
+                if (!Objects.Contains(owner) || owner.activeSelf && !pair.Value.MoveNext())
                     Coroutines.Remove(pair);
             }
             foreach (var component in Live())
