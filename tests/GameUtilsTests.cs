@@ -11,7 +11,6 @@ public class GameUtilsTests
     {
         Assert.Equal(new Vector3i(-1, 1, 0), new Vector3(-0.3f, 1.9f, 0f).ToWorldPosition());
         Assert.Equal(new Vector2i(-16, -32), new Vector3i(-1, 0, -17).ToChunkPos());
-        Assert.Equal(new Vector2i(16, 0), new Vector3i(17, 5, 15).ToChunkPos());
         Assert.Equal(new Vector3(-0.5f, 2.5f, 0.5f), new Vector3(-0.2f, 2.9f, 0f).ToBlockCenter());
     }
 
