@@ -291,8 +291,10 @@ public class ActorManager : YcBehaviour, ISavable
                 }
             }
         }
-        // Every chunk tried is marked here, so it is never retried.
-        _createdChunks.Add(chunk.Position);
+        // Every ready chunk tried is marked here, so it is never retried; one still loading is
+        // tried again.
+        if (chunk.Ready)
+            _createdChunks.Add(chunk.Position);
     }
 
     public int LoadAnimal(Vector2 v, float Dist)
@@ -521,9 +523,8 @@ public class ActorManager : YcBehaviour, ISavable
     /// </summary>
     public void Remove(Actor actor)
     {
-        // This does not unsubscribe ChunkChanged, so a removed actor still triggers UpdateArea
-        // when it moves.
         _actors.RemoveAll(pair => pair.Key == actor);
+        actor.ChunkChanged -= UpdateArea;
     }
 
     #endregion

@@ -62,13 +62,13 @@ public class ChunkTests
     }
 
     [Fact]
-    public void ARemovedActorDropsItsChunksOnItsNextWalk()
+    public void ARemovedActorsChunksAreDroppedOnTheNextRefresh()
     {
         Scene.New();
         ActorManager manager = Scene.World(new Vector3(8, 40, 8));
-        Player player = (Player)Object.FindObjectOfType(typeof(Player));
-        manager.Remove(player);
-        Walk(player, 16);
+        manager.Remove((Player)Object.FindObjectOfType(typeof(Player)));
+        manager.UpdateArea();
+        PlayerLoop.Frame();
 
         Assert.Empty(Scene.Chunks.Index);
     }
