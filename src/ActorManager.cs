@@ -81,7 +81,7 @@ public class ActorManager : YcBehaviour, ISavable
     //初始化npc的位置
     void InitNpcPos()
     {
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < npcPos.Length; i++)
         {
             // Each villager slot gets its own distance band. Slot 0 lies 11 to 19 units out, slot
             // 9 lies 110 to 118, so the bands never overlap.
@@ -169,7 +169,7 @@ public class ActorManager : YcBehaviour, ISavable
     {
         // The number of villager slots that can appear is the player level plus one, capped at the
         // 10 slots in the array.
-        int count = Math.Min(_Player.Level + 1, 10);
+        int count = Math.Min(_Player.Level + 1, npcPos.Length);
         for (int i = 0; i < count; i++)
         {
             Vector2 pos = npcPos[i];
