@@ -109,7 +109,6 @@ public class ActorManager : YcBehaviour, ISavable
         if (count > 8)
             return;
 
-        int i;
         Vector3i v = pos.ToWorldPosition();
 
         // One candidate chunk is taken 40 blocks out along each horizontal axis, so new animals
@@ -182,10 +181,7 @@ public class ActorManager : YcBehaviour, ISavable
     {
         if (npcs[index] == null)
         {
-            Vector3 vector = new Vector3(pos.x, 0, pos.y);
-            Vector3i v0 = vector.ToWorldPosition();
-            Vector2i v1 = (v0).ToChunkPos();
-            Voxel.World.Chunk chunk = ChunkManager.Get(v1);
+            Voxel.World.Chunk chunk = ChunkManager.Get(new Vector3(pos.x, 0, pos.y).ToWorldPosition().ToChunkPos());
             if (!chunk.None && chunk.Ready)
             {
                 int i = UnityEngine.Random.Range(0, Voxel.Config.ChunkX);
@@ -514,7 +510,7 @@ public class ActorManager : YcBehaviour, ISavable
         else
         {
             // 修改现有更新点
-            _actors[index] = new KeyValuePair<Actor, int>(actor, range);
+            _actors[index] = pair;
         }
     }
 
